@@ -274,6 +274,7 @@ namespace SolvaTia
             this.cbAutoRotate.TabIndex = 19;
             this.cbAutoRotate.Text = "Auto Rotate";
             this.cbAutoRotate.UseVisualStyleBackColor = true;
+            this.cbAutoRotate.Click += new System.EventHandler(this.btnLock_Click);
             // 
             // btnHide
             // 
@@ -500,6 +501,7 @@ namespace SolvaTia
             this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmRotator_FormClosing);
             this.Load += new System.EventHandler(this.frmRotator_Load);
+            this.Resize += new System.EventHandler(this.frmRotator_Resize);
             this.mnuRotate.ResumeLayout(false);
             this.pnlRotator.ResumeLayout(false);
             this.pnlRotator.PerformLayout();
@@ -1058,6 +1060,7 @@ namespace SolvaTia
 
             //to avoid the rotator screen to rotate while the system is in manual rotation
             locked = true;
+            cbAutoRotate.Checked = !locked;
             tmrDelay.Stop();
             btnLock.Text = "Enable Auto-Rotation";
             mnuLockRotation.Text = "Enable Auto-Rotation";
