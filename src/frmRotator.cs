@@ -51,6 +51,7 @@ namespace SolvaTia
         private byte mouseVal = 0x00;
         private bool readyToRotate = false;
         private bool locked = false;
+        private bool loaded = false;
         private DEVMODE dm;
         private WindowsIdentity winIdent;
 
@@ -514,6 +515,11 @@ namespace SolvaTia
         /// </summary>
         private void frmRotator_Load(object sender, EventArgs e)
         {
+            // Mono raises Load again each time a change of ShowInTaskbar recreates the handle; the
+            // settings are read once, as on Windows.
+            if (loaded) return;
+            loaded = true;
+
             ShowInTaskbar = true;
             this.Hide();
 
