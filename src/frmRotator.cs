@@ -790,10 +790,11 @@ namespace SolvaTia
 
                     int iResult = NativeMethods.ChangeDisplaySettings(ref dm, 0);
                 
-                    // The pointer mode is applied whatever ChangeDisplaySettings returned.
-                    // mouseVal was set by getOrientation, which is why the value must belong to
-                    // the orientation just requested.
-                    MouseWrapper.SetPointerMode(mouseVal);
+                    // The pointer mode follows only a change the display took. mouseVal was set
+                    // by getOrientation, which is why the value must belong to the orientation
+                    // just requested.
+                    if (iResult == NativeMethods.DISP_CHANGE_SUCCESSFUL)
+                        MouseWrapper.SetPointerMode(mouseVal);
 
                     if (iResult != NativeMethods.DISP_CHANGE_SUCCESSFUL)
                     {
@@ -1030,7 +1031,8 @@ namespace SolvaTia
 
             int iResult = NativeMethods.ChangeDisplaySettings(ref dm, 0);
 
-            MouseWrapper.SetPointerMode(mouseVal);
+            if (iResult == NativeMethods.DISP_CHANGE_SUCCESSFUL)
+                MouseWrapper.SetPointerMode(mouseVal);
 
             if (iResult != NativeMethods.DISP_CHANGE_SUCCESSFUL)
             {

@@ -1,6 +1,10 @@
 /* Stand-in for the Windows display API (user32.dll) on machines that have none: it keeps one
-   display mode in memory, starting landscape 1366x768 at orientation 0, and prints each change. */
+   display mode in memory, starting landscape 1366x768 at orientation 0, and prints each change.
+   A display that cannot take every orientation lists the ones it takes, as digits, in the
+   environment variable DISPLAY_ORIENTATIONS (e.g. "02"); any other is refused. */
 #include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
 
 /* The display layout of DEVMODE up to the fields this stand-in reads and writes. */
 typedef struct {
@@ -25,6 +29,9 @@ int EnumDisplaySettings(const char *deviceName, int modeNum, DEVMODE *dm)
 
 int ChangeDisplaySettings(DEVMODE *dm, int flags)
 {
+    const char *orientations = getenv("DISPLAY_ORIENTATIONS");
+    if (orientations && !strchr(orientations, '0' + dm->dmDisplayOrientation))
+        return -2; /* DISP_CHANGE_BADMODE */
     width = dm->dmPelsWidth;
     height = dm->dmPelsHeight;
     orientation = dm->dmDisplayOrientation;

@@ -15,10 +15,13 @@ namespace SolvaTia.Tests
     public class RotatorTests
     {
         static readonly string tiltFile = Path.Combine(Path.GetTempPath(), "solvatia-tilt");
+        static readonly string pointerFile = Path.Combine(Path.GetTempPath(), "solvatia-pointer");
 
         public RotatorTests()
         {
             Environment.SetEnvironmentVariable("ACCEL_TILT_FILE", tiltFile);
+            Environment.SetEnvironmentVariable("POINTER_MODE_FILE", pointerFile);
+            Environment.SetEnvironmentVariable("DISPLAY_ORIENTATIONS", null);
             Tilt("0 0");
             Settings.Default.Reset();
             DEVMODE dm = Display();
@@ -66,6 +69,11 @@ namespace SolvaTia.Tests
             }
         }
 
+        static string PointerMode()
+        {
+            return File.ReadAllText(pointerFile).Trim();
+        }
+
         static void AssertDisplay(int width, int height, int orientation)
         {
             DEVMODE dm = Display();
@@ -108,6 +116,12 @@ namespace SolvaTia.Tests
 
                 Ticks(form, "0 -600", "0 -600");
                 AssertDisplay(1366, 768, (int)NativeMethods.ScreenOrientation.ROTATE0);
+
+                // A display that refuses portrait leaves the pointer as it was.
+                Environment.SetEnvironmentVariable("DISPLAY_ORIENTATIONS", "02");
+                Ticks(form, "600 100", "600 100");
+                AssertDisplay(1366, 768, (int)NativeMethods.ScreenOrientation.ROTATE0);
+                Assert.Equal("0", PointerMode());
             }
         }
 
@@ -121,6 +135,12 @@ namespace SolvaTia.Tests
                 AssertDisplay(768, 1366, (int)NativeMethods.ScreenOrientation.ROTATE270);
                 Assert.Equal(0x01, Get<byte>(form, "mouseVal"));
                 AssertAutoRotation(form, false);
+
+                // A display that refuses the change leaves the pointer as it was.
+                Environment.SetEnvironmentVariable("DISPLAY_ORIENTATIONS", "02");
+                Get<ToolStripMenuItem>(form, "rotatePortrait1ToolStripMenuItem").PerformClick();
+                AssertDisplay(768, 1366, (int)NativeMethods.ScreenOrientation.ROTATE270);
+                Assert.Equal("1", PointerMode());
             }
         }
 
