@@ -56,8 +56,8 @@ namespace SolvaTia
         private WindowsIdentity winIdent;
 
         /// <summary>
-        /// If the accelerometer DLL cannot be loaded, the app asks to exit. Application.Exit only
-        /// posts the shutdown, so construction still finishes.
+        /// If the accelerometer DLL cannot be loaded, the timer is stopped before it can call the
+        /// sensor and the app exits at once: no message loop runs yet for Application.Exit to stop.
         /// </summary>
         public frmRotator()
         {
@@ -69,8 +69,9 @@ namespace SolvaTia
             }
             catch (DllNotFoundException)
             {
+                tmrDelay.Stop();
                 MessageBox.Show("BRIROVEL Accelerometer interface dll not found.");
-                abortApplication();              
+                Environment.Exit(1);
             }
 
         }
