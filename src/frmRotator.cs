@@ -677,6 +677,7 @@ namespace SolvaTia
         /// </summary>
         private void btnLock_Click(object sender, EventArgs e)
         {
+            Icon oldIcon = notifyIcon.Icon;
             locked = !locked;
 
             cbAutoRotate.Checked = !locked;
@@ -695,7 +696,7 @@ namespace SolvaTia
                 
                 notifyIcon.Icon = new Icon(this.GetType(), "rotate.ico");
             }
-
+            oldIcon.Dispose();
         }
 
         /// <summary>
@@ -1074,8 +1075,9 @@ namespace SolvaTia
             btnLock.Text = "Enable Auto-Rotation";
             mnuLockRotation.Text = "Enable Auto-Rotation";
            
+            Icon oldIcon = notifyIcon.Icon;
             notifyIcon.Icon = new Icon(this.GetType(), "rotatedis.ico");
-
+            oldIcon.Dispose();
         }
 
         private void mnuRotate_Opening(object sender, CancelEventArgs e)
