@@ -753,34 +753,33 @@ namespace SolvaTia
 
                     // Going between a landscape value (0 or 2) and a portrait value (1 or 3) swaps
                     // width and height. For example, 1366x768 at ROTATE0 becomes 768x1366 for
-                    // ROTATE90. Moves within the same group keep the size. The cases test the raw
-                    // values 0 to 3, so they depend on ScreenOrientation using those numbers.
+                    // ROTATE90. Moves within the same group keep the size.
                     int iTmp = dm.dmPelsHeight;
                     switch (dm.dmDisplayOrientation)
                     {
                         case (int)NativeMethods.ScreenOrientation.ROTATE0:
-                            if (iNewOrientation == 1 || iNewOrientation == 3)
+                            if (iNewOrientation == (int)NativeMethods.ScreenOrientation.ROTATE90 || iNewOrientation == (int)NativeMethods.ScreenOrientation.ROTATE270)
                             {
                                 dm.dmPelsHeight = dm.dmPelsWidth;
                                 dm.dmPelsWidth = iTmp;
                             }
                             break;
                         case (int)NativeMethods.ScreenOrientation.ROTATE180:
-                            if (iNewOrientation == 1 || iNewOrientation == 3)
+                            if (iNewOrientation == (int)NativeMethods.ScreenOrientation.ROTATE90 || iNewOrientation == (int)NativeMethods.ScreenOrientation.ROTATE270)
                             {
                                 dm.dmPelsHeight = dm.dmPelsWidth;
                                 dm.dmPelsWidth = iTmp;
                             }
                             break;
                         case (int)NativeMethods.ScreenOrientation.ROTATE90:
-                            if (iNewOrientation == 0 || iNewOrientation == 2)
+                            if (iNewOrientation == (int)NativeMethods.ScreenOrientation.ROTATE0 || iNewOrientation == (int)NativeMethods.ScreenOrientation.ROTATE180)
                             {
                                 dm.dmPelsHeight = dm.dmPelsWidth;
                                 dm.dmPelsWidth = iTmp;
                             }
                             break;
                         case (int)NativeMethods.ScreenOrientation.ROTATE270:
-                            if (iNewOrientation == 0 || iNewOrientation == 2)
+                            if (iNewOrientation == (int)NativeMethods.ScreenOrientation.ROTATE0 || iNewOrientation == (int)NativeMethods.ScreenOrientation.ROTATE180)
                             {
                                 dm.dmPelsHeight = dm.dmPelsWidth;
                                 dm.dmPelsWidth = iTmp;
@@ -1001,28 +1000,28 @@ namespace SolvaTia
             switch (dm.dmDisplayOrientation)
             {
                 case (int)NativeMethods.ScreenOrientation.ROTATE0:
-                    if (targetOrientation == 1 || targetOrientation == 3)
+                    if (targetOrientation == (int)NativeMethods.ScreenOrientation.ROTATE90 || targetOrientation == (int)NativeMethods.ScreenOrientation.ROTATE270)
                     {
                         dm.dmPelsHeight = dm.dmPelsWidth;
                         dm.dmPelsWidth = iTmp;
                     }
                     break;
                 case (int)NativeMethods.ScreenOrientation.ROTATE180:
-                    if (targetOrientation == 1 || targetOrientation == 3)
+                    if (targetOrientation == (int)NativeMethods.ScreenOrientation.ROTATE90 || targetOrientation == (int)NativeMethods.ScreenOrientation.ROTATE270)
                     {
                         dm.dmPelsHeight = dm.dmPelsWidth;
                         dm.dmPelsWidth = iTmp;
                     }
                     break;
                 case (int)NativeMethods.ScreenOrientation.ROTATE90:
-                    if (targetOrientation == 0 || targetOrientation == 2)
+                    if (targetOrientation == (int)NativeMethods.ScreenOrientation.ROTATE0 || targetOrientation == (int)NativeMethods.ScreenOrientation.ROTATE180)
                     {
                         dm.dmPelsHeight = dm.dmPelsWidth;
                         dm.dmPelsWidth = iTmp;
                     }
                     break;
                 case (int)NativeMethods.ScreenOrientation.ROTATE270:
-                    if (targetOrientation == 0 || targetOrientation == 2)
+                    if (targetOrientation == (int)NativeMethods.ScreenOrientation.ROTATE0 || targetOrientation == (int)NativeMethods.ScreenOrientation.ROTATE180)
                     {
                         dm.dmPelsHeight = dm.dmPelsWidth;
                         dm.dmPelsWidth = iTmp;
