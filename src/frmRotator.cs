@@ -40,8 +40,8 @@ namespace SolvaTia
         private System.Windows.Forms.Label lblVersion;
         private System.Windows.Forms.ToolStripMenuItem rotateUpsideDownToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem rotateNormalLandscapeToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem rotatePortrait1ToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem rotatePortrait2ToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem rotatePortrait1ToolStripMenuItem;
         private System.Windows.Forms.Label lblWarning;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
@@ -99,8 +99,8 @@ namespace SolvaTia
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmRotator));
             this.mnuRotate = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.rotateNormalLandscapeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.rotatePortrait2ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.rotatePortrait1ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.rotatePortrait2ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.rotateUpsideDownToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.mnuLockRotation = new System.Windows.Forms.ToolStripMenuItem();
@@ -138,8 +138,8 @@ namespace SolvaTia
             // 
             this.mnuRotate.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.rotateNormalLandscapeToolStripMenuItem,
-            this.rotatePortrait2ToolStripMenuItem,
             this.rotatePortrait1ToolStripMenuItem,
+            this.rotatePortrait2ToolStripMenuItem,
             this.rotateUpsideDownToolStripMenuItem,
             this.toolStripSeparator1,
             this.mnuLockRotation,
@@ -159,19 +159,19 @@ namespace SolvaTia
             this.rotateNormalLandscapeToolStripMenuItem.Text = "Primary Landscape";
             this.rotateNormalLandscapeToolStripMenuItem.Click += new System.EventHandler(this.rotateNormalLandscapeToolStripMenuItem_Click);
             // 
-            // rotatePortrait2ToolStripMenuItem
-            // 
-            this.rotatePortrait2ToolStripMenuItem.Name = "rotatePortrait2ToolStripMenuItem";
-            this.rotatePortrait2ToolStripMenuItem.Size = new System.Drawing.Size(191, 22);
-            this.rotatePortrait2ToolStripMenuItem.Text = "Primary Portrait";
-            this.rotatePortrait2ToolStripMenuItem.Click += new System.EventHandler(this.rotatePortrait2ToolStripMenuItem_Click);
-            // 
             // rotatePortrait1ToolStripMenuItem
             // 
             this.rotatePortrait1ToolStripMenuItem.Name = "rotatePortrait1ToolStripMenuItem";
             this.rotatePortrait1ToolStripMenuItem.Size = new System.Drawing.Size(191, 22);
-            this.rotatePortrait1ToolStripMenuItem.Text = "Secondary Portrait";
-            this.rotatePortrait1ToolStripMenuItem.Click += new System.EventHandler(this.rotateToolStripMenuItem_Click);
+            this.rotatePortrait1ToolStripMenuItem.Text = "Primary Portrait";
+            this.rotatePortrait1ToolStripMenuItem.Click += new System.EventHandler(this.rotatePortrait1ToolStripMenuItem_Click);
+            // 
+            // rotatePortrait2ToolStripMenuItem
+            // 
+            this.rotatePortrait2ToolStripMenuItem.Name = "rotatePortrait2ToolStripMenuItem";
+            this.rotatePortrait2ToolStripMenuItem.Size = new System.Drawing.Size(191, 22);
+            this.rotatePortrait2ToolStripMenuItem.Text = "Secondary Portrait";
+            this.rotatePortrait2ToolStripMenuItem.Click += new System.EventHandler(this.rotatePortrait2ToolStripMenuItem_Click);
             // 
             // rotateUpsideDownToolStripMenuItem
             // 
@@ -731,8 +731,8 @@ namespace SolvaTia
                 {
                     rotateNormalLandscapeToolStripMenuItem.Checked = false;
                     rotateUpsideDownToolStripMenuItem.Checked = false;
-                    rotatePortrait1ToolStripMenuItem.Checked = false;
                     rotatePortrait2ToolStripMenuItem.Checked = false;
+                    rotatePortrait1ToolStripMenuItem.Checked = false;
 
                     switch (iNewOrientation)
                     {
@@ -743,10 +743,10 @@ namespace SolvaTia
                             rotateUpsideDownToolStripMenuItem.Checked = true;
                             break;
                         case (int)NativeMethods.ScreenOrientation.ROTATE270:
-                            rotatePortrait2ToolStripMenuItem.Checked = true;
+                            rotatePortrait1ToolStripMenuItem.Checked = true;
                             break;
                         case (int)NativeMethods.ScreenOrientation.ROTATE90:
-                            rotatePortrait1ToolStripMenuItem.Checked = true;
+                            rotatePortrait2ToolStripMenuItem.Checked = true;
                             break;
                     }
 
@@ -950,12 +950,12 @@ namespace SolvaTia
             manualRotate((int)NativeMethods.ScreenOrientation.ROTATE0);
         }
 
-        private void rotateToolStripMenuItem_Click(object sender, EventArgs e)
+        private void rotatePortrait2ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             manualRotate((int)NativeMethods.ScreenOrientation.ROTATE90);
         }
 
-        private void rotatePortrait2ToolStripMenuItem_Click(object sender, EventArgs e)
+        private void rotatePortrait1ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             manualRotate((int)NativeMethods.ScreenOrientation.ROTATE270);
         }
@@ -969,8 +969,8 @@ namespace SolvaTia
 
             rotateNormalLandscapeToolStripMenuItem.Checked = false;
             rotateUpsideDownToolStripMenuItem.Checked = false;
-            rotatePortrait1ToolStripMenuItem.Checked = false;
             rotatePortrait2ToolStripMenuItem.Checked = false;
+            rotatePortrait1ToolStripMenuItem.Checked = false;
 
             // The mouseVal table must match the one in getOrientation: 0x00 for ROTATE0, 0x01 for
             // ROTATE270, 0x02 for ROTATE180 and 0x03 for ROTATE90.
@@ -986,10 +986,10 @@ namespace SolvaTia
                     break;
                 case (int)NativeMethods.ScreenOrientation.ROTATE270:
                     mouseVal = 0x01;
-                    rotatePortrait2ToolStripMenuItem.Checked = true;
+                    rotatePortrait1ToolStripMenuItem.Checked = true;
                     break;
                 case (int)NativeMethods.ScreenOrientation.ROTATE90:
-                    rotatePortrait1ToolStripMenuItem.Checked = true;
+                    rotatePortrait2ToolStripMenuItem.Checked = true;
                     mouseVal = 0x03;
                         break;
             }

@@ -111,7 +111,7 @@ namespace SolvaTia.Tests
 
                 AssertDisplay(768, 1366, (int)NativeMethods.ScreenOrientation.ROTATE90);
                 Assert.Equal(0x03, Get<byte>(form, "mouseVal"));
-                Assert.True(Get<ToolStripMenuItem>(form, "rotatePortrait1ToolStripMenuItem").Checked);
+                Assert.True(Get<ToolStripMenuItem>(form, "rotatePortrait2ToolStripMenuItem").Checked);
                 Assert.False(Get<ToolStripMenuItem>(form, "rotateNormalLandscapeToolStripMenuItem").Checked);
 
                 Ticks(form, "0 -600", "0 -600");
@@ -130,7 +130,7 @@ namespace SolvaTia.Tests
         {
             using (frmRotator form = Start())
             {
-                Get<ToolStripMenuItem>(form, "rotatePortrait2ToolStripMenuItem").PerformClick();
+                Get<ToolStripMenuItem>(form, "rotatePortrait1ToolStripMenuItem").PerformClick();
 
                 AssertDisplay(768, 1366, (int)NativeMethods.ScreenOrientation.ROTATE270);
                 Assert.Equal(0x01, Get<byte>(form, "mouseVal"));
@@ -138,7 +138,7 @@ namespace SolvaTia.Tests
 
                 // A display that refuses the change leaves the pointer as it was.
                 Environment.SetEnvironmentVariable("DISPLAY_ORIENTATIONS", "02");
-                Get<ToolStripMenuItem>(form, "rotatePortrait1ToolStripMenuItem").PerformClick();
+                Get<ToolStripMenuItem>(form, "rotatePortrait2ToolStripMenuItem").PerformClick();
                 AssertDisplay(768, 1366, (int)NativeMethods.ScreenOrientation.ROTATE270);
                 Assert.Equal("1", PointerMode());
             }
